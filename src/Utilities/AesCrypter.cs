@@ -1,0 +1,214 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace Common.Utilities
+{
+    /// <summary>
+    /// 对称加密 & 解密
+    /// </summary>
+    public class AesCrypter
+    {
+        private byte[] _key;
+        private string _key1;
+        /// <summary>
+        /// 密钥向量 须与加密时所指定的一致
+        /// </summary>
+        public byte[] KeyIv { get; set; }
+        /// <summary>
+        /// 私钥
+        /// </summary>
+        public string Key
+        {
+            // Returns the passphrase as given, not the padded bytes used for encryption.
+            get { return _key1; }
+            set
+            {
+                // Setting the passphrase also rebuilds the key bytes, so both always match; a null
+                // value throws here because StrTo16 reads its Length.
+                _key1 = value;
+                _key = StrTo16(_key1);
+            }
+        }
+
+
+        /// <summary>
+        /// 构造初始化
+        /// </summary>
+        /// <param name="key">密钥</param>
+        /// <param name="keyIv">密钥向量</param>
+        public AesCrypter(string key, byte[] keyIv)
+        {
+            KeyIv = keyIv;
+            // Key is assigned through its setter so the derived key bytes are built immediately.
+            Key = key;
+        }
+
+
+        /// <summary>
+        /// 加密
+        /// </summary>
+        /// <param name="message"></param>
+        /// <returns></returns>
+        public string Encrypt(string message)
+        {
+            if (_key == null)
+                throw new Exception("Key is null!");
+            if (KeyIv == null)
+                throw new Exception("IV is null!");
+            // Ciphertext is returned as Base64 so it can travel as text; Decrypt expects the same
+            // encoding.
+            return Convert.ToBase64String(Encrypt(message, _key, KeyIv));
+        }
+
+        /// <summary>
+        /// 解密
+        /// </summary>
+        /// <param name="encryptedString"></param>
+        /// <returns></returns>
+        public string Decrypt(string encryptedString)
+        {
+            if (_key == null)
+                throw new Exception("Key is null!");
+            if (KeyIv == null)
+                throw new Exception("IV is null!");
+            // Throws FormatException if the input is not valid Base64.
+            byte[] data = Convert.FromBase64String(encryptedString);
+            return Decrypt(data, _key, KeyIv);
+        }
+
+
+        #region 助手方法
+        /// <summary>
+        /// 把输入的字符串扩展或截取为32长度
+        /// </summary>
+        /// <param name="o"></param>
+        /// <returns></returns>
+        private byte[] StrTo16(string o)
+        {
+            // Pads with '0' characters until 32 long, or cuts to the first 32; "abc" becomes "abc"
+            // followed by 29 zeros.
+            while (true)
+            {
+                if (o.Length >= 32)
+                {
+                    o = o.Substring(0, 32);
+                    break;
+                }
+                if (o.Length < 32)
+                {
+                    o = o + "0";
+                }
+            }
+            // The 32 characters are UTF-8 encoded, so non-ASCII characters give more than 32
+            // bytes, which is not a valid AES key length and makes the key assignment throw.
+            return Encoding.UTF8.GetBytes(o);
+        }
+        /// <summary>
+        /// 已重载-加密将字符串
+        /// </summary>
+        /// <param name="o">输入的字符</param>
+        /// <param name="s">密钥</param>
+        /// <param name="w">密钥向量</param>
+        /// <returns></returns>
+        private byte[] Encrypt(string o, byte[] s, byte[] w)
+        {
+            byte[] result = null;
+            // An empty message is rejected rather than producing an empty ciphertext.
+            if (o == null || o.Length <= 0)
+            {
+                throw new ArgumentNullException("需加密的文本不能为空");
+            }
+            if (s == null || s.Length <= 0)
+            {
+                throw new ArgumentNullException("Key");
+            }
+            if (w == null || w.Length <= 0)
+            {
+                throw new ArgumentNullException("IV");
+            }
+            using (var aesAlg = Aes.Create())
+            {
+                if (aesAlg != null)
+                {
+                    aesAlg.Key = s;
+                    // The IV must match the block size, 16 bytes for AES, or this assignment
+                    // throws.
+                    aesAlg.IV = w;
+                    ICryptoTransform encryptor = aesAlg.CreateEncryptor(aesAlg.Key, aesAlg.IV);
+                    using (var msEncrypt = new MemoryStream())
+                    {
+                        using (var csEncrypt = new CryptoStream(msEncrypt, encryptor, CryptoStreamMode.Write))
+                        {
+                            using (var swEncrypt = new StreamWriter(csEncrypt))
+                            {
+                                // StreamWriter writes UTF-8 by default, and disposing it flushes
+                                // and closes the CryptoStream so the final padded block is
+                                // written.
+                                swEncrypt.Write(o);
+                            }
+                            // Read only after the writer is disposed, because before that the last
+                            // block is still missing from the memory stream.
+                            result = msEncrypt.ToArray();
+                        }
+                    }
+                }
+            }
+            return result;
+        }
+        /// <summary>
+        /// 已重载-解密数据
+        /// </summary>
+        /// <param name="o">密文</param>
+        /// <param name="s">密钥</param>
+        /// <param name="w">密钥向量</param>
+        /// <returns></returns>
+        private string Decrypt(byte[] o, byte[] s, byte[] w)
+        {
+            string result;
+            if (o == null || o.Length <= 0)
+            {
+                throw new ArgumentNullException("The encrypted text should not be blank!");
+            }
+            if (s == null || s.Length <= 0)
+            {
+                throw new ArgumentNullException("Key");
+            }
+            if (w == null || w.Length <= 0)
+            {
+                throw new ArgumentNullException("IV");
+            }
+            using (var aesAlg = Aes.Create())
+            {
+                if (aesAlg != null)
+                {
+                    aesAlg.Key = s;
+                    aesAlg.IV = w;
+                    // Key and IV must be the same ones used to encrypt; otherwise reading usually
+                    // fails with a padding CryptographicException.
+                    ICryptoTransform decryptor = aesAlg.CreateDecryptor(aesAlg.Key, aesAlg.IV);
+                    using (var msDecrypt = new MemoryStream(o))
+                    {
+                        using (var csDecrypt = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Read))
+                        {
+                            using (var srDecrypt = new StreamReader(csDecrypt))
+                            {
+                                // StreamReader decodes as UTF-8 by default, matching the encoder
+                                // used in Encrypt.
+                                result = srDecrypt.ReadToEnd();
+                            }
+                        }
+                    }
+                }
+                else
+                {
+                    result = null;
+                }
+            }
+            return result;
+        }
+
+        #endregion
+    }
+}
