@@ -110,7 +110,8 @@ namespace Common.Utilities
             if (!isGallery)
                 return decryptedString;
 
-            fileTypeMark = decryptedString.Substring(decryptedString.Length - 3);
+            int markLength = (isUserGallery ? "UserGallery" : "Gallery").Length;
+            fileTypeMark = decryptedString.Substring(Math.Max(0, decryptedString.Length - markLength));
             if (isUserGallery)
             {
                 if (!fileTypeMark.Equals("UserGallery"))
@@ -119,7 +120,7 @@ namespace Common.Utilities
             else if (!fileTypeMark.Equals("Gallery"))
                 throw new GalleryTypeWrongException(GalleryTypeWrongType.System, filename, "");
 
-            return decryptedString.Substring(0, decryptedString.Length - 3);
+            return decryptedString.Substring(0, decryptedString.Length - markLength);
         }
 
     }
