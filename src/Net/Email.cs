@@ -70,9 +70,11 @@ namespace Common.Net
                 message.Attachments.Add(att);
             }
 
-            // No port or SSL is set here, so SmtpClient's defaults or app config apply.
+            // Host, port and SSL come from the app config when set there; the host falls back to
+            // smtpServer.
             System.Net.Mail.SmtpClient client = new System.Net.Mail.SmtpClient();
-            client.Host = smtpServer;
+            if (string.IsNullOrEmpty(client.Host))
+                client.Host = smtpServer;
             client.Credentials = new System.Net.NetworkCredential(sFrom, sPassword);
 
             client.Send(message);
