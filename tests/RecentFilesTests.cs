@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Common.Settings;
 using Xunit;
 
@@ -54,6 +55,28 @@ namespace Common.Tests
             string text = File.ReadAllText(settings);
             Assert.DoesNotContain("/a.xaml", text);
             Assert.DoesNotContain("/b.xaml", text);
+            Assert.Empty(recent.RecentFilesList);
+        }
+
+        [Fact]
+        public void Constructor_ReplacesAnUnreadableSettingsFileWithTheDefault()
+        {
+            // The default's path is the one the constructor builds from its string table.
+            string name = (string)typeof(RecentFiles).GetMethod("GetString", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { 1300 });
+            string defaults = Environment.CurrentDirectory + name;
+            File.Copy(CopyOfShippedSettings(), defaults, true);
+            string settings = Path.GetTempFileName();
+            File.WriteAllText(settings, "<broken");
+            try
+            {
+                var recent = new RecentFiles(settings);
+                recent.InsertRecentFile("/a.xaml");
+                Assert.Equal(new[] { "/a.xaml" }, recent.RecentFilesList);
+            }
+            finally
+            {
+                File.Delete(defaults);
+            }
         }
     }
 }

@@ -18,6 +18,9 @@ namespace Common.Tests
             string cipher = crypter.Encrypt("héllo wörld");
             Assert.Equal("héllo wörld", new AesCrypter("secret", Iv).Decrypt(cipher));
             Assert.Throws<ArgumentNullException>(() => crypter.Encrypt(""));
+
+            var chineseKey = new AesCrypter("中文密钥", Iv);
+            Assert.Equal("你好", chineseKey.Decrypt(chineseKey.Encrypt("你好")));
         }
 
         [Fact]

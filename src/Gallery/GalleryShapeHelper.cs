@@ -51,14 +51,16 @@ namespace Common.Gallery
             string value = null;
             try
             {
-                FileStream fileStream = new FileStream(filename, FileMode.Open, FileAccess.Read);
-                BinaryReader br = new BinaryReader(fileStream);
-                value =
-                    Convert.ToBase64String(
-                    br.ReadBytes((int)fileStream.Length)
-                );
-                br.Close();
-                fileStream.Close();
+                using (FileStream fileStream = new FileStream(filename, FileMode.Open, FileAccess.Read))
+                {
+                    BinaryReader br = new BinaryReader(fileStream);
+                    value =
+                        Convert.ToBase64String(
+                        br.ReadBytes((int)fileStream.Length)
+                    );
+                    br.Close();
+                    fileStream.Close();
+                }
             }
             catch (Exception)
             {
@@ -280,7 +282,7 @@ namespace Common.Gallery
                     if (child is XmlNode)
                     {
                         XmlNode childAsNode = (XmlNode)child;
-                        if (childAsNode.Name.ToUpper().Equals("GeometryDrawing.Brush".ToUpper()))
+                        if (childAsNode.Name.ToUpper().Equals("GeometryDrawing.Geometry".ToUpper()))
                         {
                             foreach (var another in childAsNode.ChildNodes)
                             {
@@ -300,7 +302,7 @@ namespace Common.Gallery
                                 PathGeometry pathGeometry = new PathGeometry();
                                 pathGeometry.AddGeometry(figuresGeometry);
                                 pathGeometry.Transform = Transform.Parse(transformText);
-                                // Only the last PathGeometry under the brush is kept, because each
+                                // Only the last PathGeometry under the geometry is kept, because each
                                 // pass overwrites the one before.
                                 drawingGeometry = pathGeometry;
                             }

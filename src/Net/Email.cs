@@ -13,7 +13,6 @@ namespace Common.Net
         private static readonly string smtpServer = "smtp.gmail.com";
         private static readonly string exceptionMailTo = "error-reports@mail.example";
         private static readonly string sFrom = "crash-sender@mail.example";
-        private static readonly string sPassword = "<SMTP_PASSWORD>";
 
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SendExceptionMail(string userEmail, Exception ex)
@@ -70,14 +69,15 @@ namespace Common.Net
                 message.Attachments.Add(att);
             }
 
-            // Host, port and SSL come from the app config when set there; the host falls back to
-            // smtpServer.
+            // Host, port, SSL and the account's user name and password come from the app config
+            // when set there; the host falls back to smtpServer.
             System.Net.Mail.SmtpClient client = new System.Net.Mail.SmtpClient();
             if (string.IsNullOrEmpty(client.Host))
                 client.Host = smtpServer;
-            client.Credentials = new System.Net.NetworkCredential(sFrom, sPassword);
 
-            client.Send(message);
+            using (message)
+            using (client)
+                client.Send(message);
         }
     }
 }

@@ -37,10 +37,9 @@ namespace Common.Settings {
             try {
                 recentFilesXMLDocument.Load(programConfigFilePathname);
             } catch (Exception exc) {
-                // The default copy is only attempted when the first load fails; File.Copy throws
-                // if the target already exists, and that exception leaves the constructor without
-                // the second load.
-                File.Copy(Environment.CurrentDirectory + GetString(1300), filePathname);
+                // The default copy is only attempted when the first load fails, and it replaces an
+                // unreadable file at the target.
+                File.Copy(Environment.CurrentDirectory + GetString(1300), filePathname, true);
                 try {
                     recentFilesXMLDocument.Load(programConfigFilePathname);
                 } catch (Exception) {
@@ -86,8 +85,8 @@ namespace Common.Settings {
                 ReadRecentFilesList();
                 StringBuilder builder = new StringBuilder();
                 for (i = 0; i < recentFiles.Count; i++) {
-                    // The trimmed argument is compared but the untrimmed argument is stored, so a
-                    // path with surrounding spaces is not matched on the next insert.
+                    // The trimmed argument is compared and stored, so a path with surrounding spaces
+                    // is matched on the next insert.
                     if (pathname.Trim().Equals(recentFiles[i])) {
                         break;
                     }
@@ -99,7 +98,7 @@ namespace Common.Settings {
                 } else if (recentFiles.Count >= 36) {
                     recentFiles.RemoveAt(0);
                 }
-                recentFiles.Add(pathname);
+                recentFiles.Add(pathname.Trim());
                 // The count is written before the entries, so the file states how many numbered
                 // entries are valid; entries beyond the count are left in place but no longer
                 // read.
@@ -138,6 +137,7 @@ namespace Common.Settings {
                     recentFilesXMLDocument[GetString(1436)][builder.ToString()].InnerText = GetString(1608);
                 }
                 recentFilesXMLDocument.Save(programConfigFilePathname);
+                recentFiles.Clear();
             }
             catch (Exception) {
                 throw new Exception(GetString(1620));

@@ -101,9 +101,11 @@ namespace Common.Utilities
                     o = o + "0";
                 }
             }
-            // The 32 characters are UTF-8 encoded, so non-ASCII characters give more than 32
-            // bytes, which is not a valid AES key length and makes the key assignment throw.
-            return Encoding.UTF8.GetBytes(o);
+            // The 32 characters are UTF-8 encoded; non-ASCII characters give more than 32 bytes,
+            // so the bytes are cut to the 32 that an AES-256 key takes.
+            byte[] key = Encoding.UTF8.GetBytes(o);
+            Array.Resize(ref key, 32);
+            return key;
         }
         /// <summary>
         /// 已重载-加密将字符串
