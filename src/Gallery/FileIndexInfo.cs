@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Runtime.CompilerServices;
 
 namespace Common.Gallery
 {
@@ -14,28 +13,22 @@ namespace Common.Gallery
 
         public int Index
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return mIndex; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { mIndex = value; }
         }
 
         public string Filename
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get { return mFilename; }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set { mFilename = value; }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public FileIndexInfo(int index, string filename)
         {
             Index = index;
             Filename = filename;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public int CompareTo(object obj)
         {
             // A null or non-FileIndexInfo argument returns -1, so this entry always sorts before

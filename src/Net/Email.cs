@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.CompilerServices;
 using System.Text;
 
 namespace Common.Net
@@ -14,7 +13,6 @@ namespace Common.Net
         private static readonly string exceptionMailTo = "error-reports@mail.example";
         private static readonly string sFrom = "crash-sender@mail.example";
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public static void SendExceptionMail(string userEmail, Exception ex)
         {
             // Any failure, including a null ex or an SMTP error, is swallowed so reporting a crash
@@ -44,7 +42,6 @@ namespace Common.Net
             catch (Exception) { }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private static void SendMail(string to, string subject, string body, string files)
         {
             System.Net.Mail.MailMessage message = new System.Net.Mail.MailMessage();

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Xml;
 
@@ -29,7 +28,6 @@ namespace Common.Settings {
          * Carga el fichero xml con la lista de archivos recientes
          * @param path    Ruta del fichero xml
          */
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public RecentFiles(String filePathname) {
             recentFilesXMLDocument = new XmlDocument();
             recentFiles = new List<string>(36);
@@ -57,7 +55,6 @@ namespace Common.Settings {
          *  @return Lista con los archivos recientemente abiertos
          */
         public List<string> RecentFilesList {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get {
                 // Returns the internal list itself, so callers see later reloads and can modify it
                 // directly.
@@ -73,7 +70,6 @@ namespace Common.Settings {
          *                  recientemente abiertos
          *  @throws Exception
          */
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void InsertRecentFile(String pathname) {
             int i;
             if (recentFilesXMLDocument == null) {
@@ -121,7 +117,6 @@ namespace Common.Settings {
         /**
          *  Elimina todos los archivos recientemente abiertos
          */
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void CleanRecentFileList() {
             StringBuilder builder;
             int num = 0;
@@ -151,7 +146,6 @@ namespace Common.Settings {
          *  @param pathname Dirección del archivo que hay que borrar
          *  @throws Exception
          */
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void DeleteRecentFile(string pathname) {
             int i;
             if (recentFilesXMLDocument == null) {
@@ -187,7 +181,6 @@ namespace Common.Settings {
          *  
          *  @throws Exception
          */
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReadRecentFilesList() {
             if (recentFilesXMLDocument == null) {
                 return;

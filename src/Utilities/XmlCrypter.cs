@@ -70,7 +70,6 @@ namespace Common.Utilities
                 throw new Exception(ex.Message + "Sikertelen volt elmenteni a titkosított fájlt");
             }
         }
-        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 
         public static string GetDecryptedStringFromXml(string filename, string fileHeaderString, 
             string rootElementName, string key, byte[] iv, bool isGallery = false, bool isUserGallery = false)
