@@ -1,11 +1,11 @@
 // STAND-IN: the hidden string table that RecentFiles.GetString reads is not part of these
 // files. It is not decoded and holds no text of ours: every id gives "_" + id, the names that
 // the shipped RecentFiles.xml beside this file is written for.
-namespace ajmFtx6HaDBtHoZFtC
+namespace Common.Settings
 {
-    internal class uiymb2S43UaElRIk6j
+    internal class StringTable
     {
-        internal static string IEE9RLommh(int id)
+        internal static string GetString(int id)
         {
             return "_" + id;
         }

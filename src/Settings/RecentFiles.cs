@@ -205,7 +205,7 @@ namespace Common.Settings {
         }
 
         private static string GetString(int id) {
-            return (string)ajmFtx6HaDBtHoZFtC.uiymb2S43UaElRIk6j.IEE9RLommh(id);
+            return StringTable.GetString(id);
         }
     }
 }
