@@ -25,8 +25,7 @@ namespace Common
                     case PlatformID.Win32Windows:
                         // On Win32Windows the minor number alone separates the releases: 0, 10 and
                         // 90; any other value falls to the unknown key.
-                        var minor = osInfo.Version.Minor;
-                        switch (minor)
+                        switch (osInfo.Version.Minor)
                         {
                             case 0:
                                 osVersion = "Common_ConstsOS_Win95";
@@ -43,8 +42,7 @@ namespace Common
                         }
                         break;
                     case PlatformID.Win32NT:
-                        var major1 = osInfo.Version.Major;
-                        switch (major1)
+                        switch (osInfo.Version.Major)
                         {
                             case 3:
                                 osVersion = "Common_ConstsOS_WinNT3";

@@ -29,11 +29,8 @@ namespace Common.Gallery
 
                 // The shape must sit at Canvas/Grid/Path with a Path.Data attribute. Any missing
                 // step throws inside the try and gives null.
-                string pathDataRetval =
-                    xmlXaml["Canvas"]["Grid"]["Path"].Attributes["Path.Data"].InnerText
+                return xmlXaml["Canvas"]["Grid"]["Path"].Attributes["Path.Data"].InnerText
                         .Trim();
-                return pathDataRetval;
-                    
             }
             catch (Exception)
             {
@@ -87,14 +84,13 @@ namespace Common.Gallery
                 {
                     // The first group is flattened on its own, so a single group yields the same
                     // line-segment form as a combined result.
-                    path = (PathGeometry)groupGeometry.GetFlattenedPathGeometry(Consts.ToleranceOfSvg2Xaml, ToleranceType.Absolute);
+                    path = groupGeometry.GetFlattenedPathGeometry(Consts.ToleranceOfSvg2Xaml, ToleranceType.Absolute);
                 }
                 else
                 {
                     // Each union is flattened to line segments within Consts.ToleranceOfSvg2Xaml,
-                    // so curves in the result become polylines. The cast holds because Combine
-                    // always returns a PathGeometry.
-                    path = (PathGeometry)Geometry.Combine(path, groupGeometry, GeometryCombineMode.Union, null, Consts.ToleranceOfSvg2Xaml, ToleranceType.Absolute);
+                    // so curves in the result become polylines.
+                    path = Geometry.Combine(path, groupGeometry, GeometryCombineMode.Union, null, Consts.ToleranceOfSvg2Xaml, ToleranceType.Absolute);
                 }
             }
             if (path != null)
@@ -274,8 +270,7 @@ namespace Common.Gallery
                 // ignored.
                 if (geometryAbbrev != null)
                 {
-                    drawingGeometry = Geometry.Parse(geometryAbbrev);
-                    return drawingGeometry;
+                    return Geometry.Parse(geometryAbbrev);
                 }
                 foreach (var child in geometryDrawingNode.ChildNodes)
                 {
@@ -297,8 +292,8 @@ namespace Common.Gallery
                                 // Both Transform and Figures are required here. If either is
                                 // missing, the exception goes to the outer catch and the whole
                                 // drawing gives null.
-                                string transformText = (String)((XmlNode)another).Attributes["Transform"].InnerText.Trim();
-                                Geometry figuresGeometry = Geometry.Parse((String)((XmlNode)another).Attributes["Figures"].InnerText.Trim());
+                                string transformText = ((XmlNode)another).Attributes["Transform"].InnerText.Trim();
+                                Geometry figuresGeometry = Geometry.Parse(((XmlNode)another).Attributes["Figures"].InnerText.Trim());
                                 PathGeometry pathGeometry = new PathGeometry();
                                 pathGeometry.AddGeometry(figuresGeometry);
                                 pathGeometry.Transform = Transform.Parse(transformText);

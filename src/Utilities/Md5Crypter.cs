@@ -110,10 +110,9 @@ namespace Common.Utilities
             }
         }
 
-        private static byte[] CalculateMD5Hash(object o)
+        private static byte[] CalculateMD5Hash(byte[] buffer)
         {
-            // The argument must be a byte array, or the cast throws InvalidCastException.
-            return new MD5CryptoServiceProvider().ComputeHash((byte[])o);
+            return new MD5CryptoServiceProvider().ComputeHash(buffer);
         }
         #endregion
     }

@@ -98,8 +98,7 @@ namespace Common.Utilities
             //Md5-os ellenőrzőösszeg kiolvasása
             md5DataString = doc[rootElementName]["md5data"].InnerText.Trim();
             cipherTextBase64 = doc[rootElementName]["data"].InnerText.Trim();
-            string check2 = Md5Crypter.MD5OfStringUTF8(cipherTextBase64);
-            if (!md5DataString.Equals(check2))
+            if (!md5DataString.Equals(Md5Crypter.MD5OfStringUTF8(cipherTextBase64)))
             {
                 throw (new Md5VerifyFailedException("Sikertelen az md5-ös ellenőrzés"));
             }
