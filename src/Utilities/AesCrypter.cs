@@ -11,7 +11,7 @@ namespace Common.Utilities
     public class AesCrypter
     {
         private byte[] _key;
-        private string _key1;
+        private string _keyText;
         /// <summary>
         /// 密钥向量 须与加密时所指定的一致
         /// </summary>
@@ -22,13 +22,13 @@ namespace Common.Utilities
         public string Key
         {
             // Returns the passphrase as given, not the padded bytes used for encryption.
-            get { return _key1; }
+            get { return _keyText; }
             set
             {
                 // Setting the passphrase also rebuilds the key bytes, so both always match; a null
-                // value throws here because StrTo16 reads its Length.
-                _key1 = value;
-                _key = StrTo16(_key1);
+                // value throws here because StrTo32 reads its Length.
+                _keyText = value;
+                _key = StrTo32(_keyText);
             }
         }
 
@@ -83,50 +83,50 @@ namespace Common.Utilities
         /// <summary>
         /// 把输入的字符串扩展或截取为32长度
         /// </summary>
-        /// <param name="o"></param>
+        /// <param name="text"></param>
         /// <returns></returns>
-        private byte[] StrTo16(string o)
+        private byte[] StrTo32(string text)
         {
             // Pads with '0' characters until 32 long, or cuts to the first 32; "abc" becomes "abc"
             // followed by 29 zeros.
             while (true)
             {
-                if (o.Length >= 32)
+                if (text.Length >= 32)
                 {
-                    o = o.Substring(0, 32);
+                    text = text.Substring(0, 32);
                     break;
                 }
-                if (o.Length < 32)
+                if (text.Length < 32)
                 {
-                    o = o + "0";
+                    text = text + "0";
                 }
             }
             // The 32 characters are UTF-8 encoded; non-ASCII characters give more than 32 bytes,
             // so the bytes are cut to the 32 that an AES-256 key takes.
-            byte[] key = Encoding.UTF8.GetBytes(o);
+            byte[] key = Encoding.UTF8.GetBytes(text);
             Array.Resize(ref key, 32);
             return key;
         }
         /// <summary>
         /// 已重载-加密将字符串
         /// </summary>
-        /// <param name="o">输入的字符</param>
-        /// <param name="s">密钥</param>
-        /// <param name="w">密钥向量</param>
+        /// <param name="plainText">输入的字符</param>
+        /// <param name="key">密钥</param>
+        /// <param name="iv">密钥向量</param>
         /// <returns></returns>
-        private byte[] Encrypt(string o, byte[] s, byte[] w)
+        private byte[] Encrypt(string plainText, byte[] key, byte[] iv)
         {
             byte[] result = null;
             // An empty message is rejected rather than producing an empty ciphertext.
-            if (o == null || o.Length <= 0)
+            if (plainText == null || plainText.Length <= 0)
             {
                 throw new ArgumentNullException("需加密的文本不能为空");
             }
-            if (s == null || s.Length <= 0)
+            if (key == null || key.Length <= 0)
             {
                 throw new ArgumentNullException("Key");
             }
-            if (w == null || w.Length <= 0)
+            if (iv == null || iv.Length <= 0)
             {
                 throw new ArgumentNullException("IV");
             }
@@ -134,10 +134,10 @@ namespace Common.Utilities
             {
                 if (aesAlg != null)
                 {
-                    aesAlg.Key = s;
+                    aesAlg.Key = key;
                     // The IV must match the block size, 16 bytes for AES, or this assignment
                     // throws.
-                    aesAlg.IV = w;
+                    aesAlg.IV = iv;
                     ICryptoTransform encryptor = aesAlg.CreateEncryptor(aesAlg.Key, aesAlg.IV);
                     using (var msEncrypt = new MemoryStream())
                     {
@@ -148,7 +148,7 @@ namespace Common.Utilities
                                 // StreamWriter writes UTF-8 by default, and disposing it flushes
                                 // and closes the CryptoStream so the final padded block is
                                 // written.
-                                swEncrypt.Write(o);
+                                swEncrypt.Write(plainText);
                             }
                             // Read only after the writer is disposed, because before that the last
                             // block is still missing from the memory stream.
@@ -162,22 +162,22 @@ namespace Common.Utilities
         /// <summary>
         /// 已重载-解密数据
         /// </summary>
-        /// <param name="o">密文</param>
-        /// <param name="s">密钥</param>
-        /// <param name="w">密钥向量</param>
+        /// <param name="cipherBytes">密文</param>
+        /// <param name="key">密钥</param>
+        /// <param name="iv">密钥向量</param>
         /// <returns></returns>
-        private string Decrypt(byte[] o, byte[] s, byte[] w)
+        private string Decrypt(byte[] cipherBytes, byte[] key, byte[] iv)
         {
             string result;
-            if (o == null || o.Length <= 0)
+            if (cipherBytes == null || cipherBytes.Length <= 0)
             {
                 throw new ArgumentNullException("The encrypted text should not be blank!");
             }
-            if (s == null || s.Length <= 0)
+            if (key == null || key.Length <= 0)
             {
                 throw new ArgumentNullException("Key");
             }
-            if (w == null || w.Length <= 0)
+            if (iv == null || iv.Length <= 0)
             {
                 throw new ArgumentNullException("IV");
             }
@@ -185,12 +185,12 @@ namespace Common.Utilities
             {
                 if (aesAlg != null)
                 {
-                    aesAlg.Key = s;
-                    aesAlg.IV = w;
+                    aesAlg.Key = key;
+                    aesAlg.IV = iv;
                     // Key and IV must be the same ones used to encrypt; otherwise reading usually
                     // fails with a padding CryptographicException.
                     ICryptoTransform decryptor = aesAlg.CreateDecryptor(aesAlg.Key, aesAlg.IV);
-                    using (var msDecrypt = new MemoryStream(o))
+                    using (var msDecrypt = new MemoryStream(cipherBytes))
                     {
                         using (var csDecrypt = new CryptoStream(msDecrypt, decryptor, CryptoStreamMode.Read))
                         {
