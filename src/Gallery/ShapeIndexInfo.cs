@@ -45,14 +45,14 @@ namespace Common.Gallery
             }
             if (obj is ShapeIndexInfo)
             {
-                ShapeIndexInfo mInfo = (ShapeIndexInfo)obj;
+                ShapeIndexInfo otherInfo = (ShapeIndexInfo)obj;
                 // Only Index decides the order; entries with equal indexes compare as 0 whatever
                 // their names or geometry.
-                if (this.Index > mInfo.Index)
+                if (this.Index > otherInfo.Index)
                 {
                     return 1;
                 }
-                else if (this.Index == mInfo.Index)
+                else if (this.Index == otherInfo.Index)
                 {
                     return 0;
                 }

@@ -119,16 +119,16 @@ namespace Common.Settings {
          */
         public void CleanRecentFileList() {
             StringBuilder builder;
-            int num = 0;
+            int i = 0;
             try {
                 ReadRecentFilesList();
                 // Reading happens first so the loop below knows how many numbered entries to blank
                 // out.
                 recentFilesXMLDocument[GetString(1436)][GetString(1462)].InnerText = GetString(542);
                 builder = new StringBuilder();
-                for (num = recentFiles.Count - 1; num >= 0; num--) {
+                for (i = recentFiles.Count - 1; i >= 0; i--) {
                     builder.Remove(0, builder.Length);
-                    builder.Append(GetString(1486) + num.ToString());
+                    builder.Append(GetString(1486) + i.ToString());
                     recentFilesXMLDocument[GetString(1436)][builder.ToString()].InnerText = GetString(1608);
                 }
                 recentFilesXMLDocument.Save(programConfigFilePathname);
