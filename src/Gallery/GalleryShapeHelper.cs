@@ -29,8 +29,7 @@ namespace Common.Gallery
 
                 // The shape must sit at Canvas/Grid/Path with a Path.Data attribute. Any missing
                 // step throws inside the try and gives null.
-                return xmlXaml["Canvas"]["Grid"]["Path"].Attributes["Path.Data"].InnerText
-                        .Trim();
+                return xmlXaml["Canvas"]["Grid"]["Path"].Attributes["Path.Data"].InnerText.Trim();
             }
             catch (Exception)
             {
